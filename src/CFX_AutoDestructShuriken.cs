@@ -1,0 +1,33 @@
+/*
+ * Watches a particle system and, once it and its children have finished, deactivates or destroys
+ * its object. The check restarts on every enable, so a deactivated object can be enabled and
+ * reused.
+ */
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent(typeof(ParticleSystem))]
+public class CFX_AutoDestructShuriken : MonoBehaviour
+{
+    public bool OnlyDeactivate;
+    
+    void OnEnable()
+    {
+        StartCoroutine("CheckIfAlive");
+    }
+    
+    IEnumerator CheckIfAlive ()
+    {
+        while(true) {
+            yield return new WaitForSeconds(0.5f);
+            if (!GetComponent<ParticleSystem>().IsAlive(true)) {
+                if (OnlyDeactivate) {
+                        this.gameObject.SetActive(false);
+                }
+                else
+                    GameObject.Destroy(this.gameObject);
+                break;
+            }
+        }
+    }
+}
