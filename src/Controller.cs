@@ -74,7 +74,6 @@ public class Controller : MonoBehaviour
 
 
 
-        timesDied = 0;
         successfulTurnsPlayed = 0;
 
 
@@ -88,6 +87,7 @@ public class Controller : MonoBehaviour
 
         if (GameplayManager.Instance.CurrentGameMode == 1 && GameplayManager.Instance.Time_Counter.text == "60")
         {
+            timesDied = 0;
             GameplayManager.Instance.Score.text = "0";
             GameplayManager.Instance.GP_Back_Flips.text = "0";
             GameplayManager.Instance.GP_Front_Flips.text = "0";

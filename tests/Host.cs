@@ -33,6 +33,34 @@ public abstract class Host : IDisposable
         return text.ToString();
     }
 
+    protected static Rigidbody2D Body => Controller.Instance.GetComponent<Rigidbody2D>();
+
+    /// <summary>Waits out the splash and picks a mode from the menu.</summary>
+    protected static void Play(int mode)
+    {
+        Wait(2.1f);
+        GameplayManager.Instance.OnClickMode(mode);
+    }
+
+    /// <summary>Runs frames until the condition holds, at most ten seconds.</summary>
+    protected static void Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 600 && !condition(); i++) Engine.Frame();
+        Assert.True(condition(), "the awaited moment never came");
+    }
+
+    /// <summary>At the top of the next bounce, holds one side for the given time, then waits for the landing.</summary>
+    protected static void Flip(bool right, float hold)
+    {
+        Until(() => Body.velocity.y > 3);
+        Until(() => Body.velocity.y <= 0);
+        if (right) TouchInput.Instance.RightTouchDown(); else TouchInput.Instance.LeftTouchDown();
+        Wait(hold);
+        if (right) TouchInput.Instance.RightTouchUp(); else TouchInput.Instance.LeftTouchUp();
+        Until(() => !Controller.Instance.enabled || Controller.Instance.CurrentPlayerState == 1);
+        Wait(0.1f);
+    }
+
     public void Dispose()
     {
         File.Delete(prefs);
