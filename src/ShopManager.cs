@@ -184,7 +184,7 @@ public class ShopManager : MonoBehaviour
 
 				if (SltdCharacter == 0) {
 						PreviousButton.SetActive (false);
-				} else if (SltdCharacter == SCharacter.Length) {
+				} else if (SltdCharacter == SCharacter.Length - 1) {
 						NextButton.SetActive (false);
 				}
 

@@ -2,6 +2,7 @@
 // so the tests run one at a time.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,11 +15,15 @@ public abstract class Host : IDisposable
     protected Host()
     {
         PlayerPrefs.path = prefs;
-        Scenes.Start();
+        Restart();
     }
 
-    /// <summary>Starts the host again on the same prefs file, as a later run of the example would.</summary>
-    protected static void Restart() => Scenes.Start();
+    /// <summary>Starts the host on the prefs file, as a run of the example would, up to scene 0's first Start.</summary>
+    protected static void Restart()
+    {
+        Scenes.Start();
+        Engine.Frame();
+    }
 
     protected static void Wait(float seconds) => Engine.Run(seconds);
 
@@ -32,6 +37,9 @@ public abstract class Host : IDisposable
         finally { Console.SetOut(old); }
         return text.ToString();
     }
+
+    /// <summary>The newest instance of a script that has no static Instance.</summary>
+    protected static T Newest<T>() where T : Component => Engine.objects.Select(o => o.GetComponent<T>()).Last(c => c != null);
 
     protected static Rigidbody2D Body => Controller.Instance.GetComponent<Rigidbody2D>();
 
