@@ -87,6 +87,11 @@ public static class Commands
 
     static void Inspect(string name)
     {
+        if (RenderSettings.skybox?.name == name && !Engine.objects.Any(o => o.name == name))
+        {
+            Console.WriteLine("skybox " + Format(RenderSettings.skybox));
+            return;
+        }
         GameObject go = Engine.objects.LastOrDefault(o => o.name == name) ?? throw new ArgumentException($"no object {name}");
         Transform t = go.transform;
         Console.WriteLine($"{go.name}: active {go.activeInHierarchy} (self {go.activeSelf}), position {t.position}, " +
