@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
 
     public static class SceneManager
@@ -36,7 +35,7 @@ namespace UnityEngine.SceneManagement
             pending = null;
             foreach (GameObject go in Engine.objects.ToArray())
                 if (go.transform.parent == null && !go.keptOnLoad) Engine.Remove(go);
-            active = new Scene { name = scenes[index].name, buildIndex = index };
+            active = new Scene { name = scenes[index].name };
             Console.WriteLine($"[scene] loaded {active.name}");
             int first = Engine.objects.Count;
             Engine.loading = true;

@@ -21,7 +21,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
@@ -29,7 +28,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -91,8 +89,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         /// <summary>The frame's time scaled by timeScale; inside FixedUpdate, the fixed step.</summary>
         public static float deltaTime => Engine.inFixedStep ? fixedDeltaTime : Engine.frameDelta;
-        /// <summary>Scaled seconds since the host started.</summary>
-        public static float time => (float)Engine.time;
     }
 
     public enum KeyCode { P }
