@@ -96,7 +96,7 @@ public static class Commands
         Transform t = go.transform;
         Console.WriteLine($"{go.name}: active {go.activeInHierarchy} (self {go.activeSelf}), position {t.position}, " +
             $"euler z {t.eulerAngles.z.ToString("F2", Invariant)}, scale {t.localScale}");
-        foreach (Component c in go.GetComponentsInChildren<Component>().Where(c => c.gameObject == go && !(c is Transform)))
+        foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
         {
             var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField)))
