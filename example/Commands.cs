@@ -17,7 +17,7 @@ public static class Commands
     public static void Run(string line)
     {
         string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#")) return;
+        if (words.Length == 0) return;
         try
         {
             switch (words[0])

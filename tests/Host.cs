@@ -57,8 +57,9 @@ public abstract class Host : IDisposable
         Assert.True(condition(), "the awaited moment never came");
     }
 
-    /// <summary>At the top of the next bounce, holds one side for the given time, then waits for the landing.</summary>
-    protected static void Flip(bool right, float hold)
+    /// <summary>At the top of the next bounce, holds one side for the given time, then waits for the landing,
+    /// running atLanding once the landing is seen and before the trampoline is touched.</summary>
+    protected static void Flip(bool right, float hold, Action atLanding = null)
     {
         Until(() => Body.velocity.y > 3);
         Until(() => Body.velocity.y <= 0);
@@ -66,12 +67,12 @@ public abstract class Host : IDisposable
         Wait(hold);
         if (right) TouchInput.Instance.RightTouchUp(); else TouchInput.Instance.LeftTouchUp();
         Until(() => !Controller.Instance.enabled || Controller.Instance.CurrentPlayerState == 1);
+        atLanding?.Invoke();
         Wait(0.1f);
     }
 
     public void Dispose()
     {
         File.Delete(prefs);
-        Time.timeScale = 1f;
     }
 }

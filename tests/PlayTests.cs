@@ -54,14 +54,7 @@ public class PlayTests : Host
     public void TheCountedTurnGivesItsFlipsAndScore(bool right, float turned, string feedback, string score, int flips)
     {
         Play(0);
-        Until(() => Body.velocity.y > 3);
-        Until(() => Body.velocity.y <= 0);
-        if (right) TouchInput.Instance.RightTouchDown(); else TouchInput.Instance.LeftTouchDown();
-        Wait(0.5f);
-        if (right) TouchInput.Instance.RightTouchUp(); else TouchInput.Instance.LeftTouchUp();
-        Until(() => Body.velocity.y < 0 && Body.transform.position.y < -2.2f);
-        Controller.Instance.rotCount = turned;
-        Wait(0.1f);
+        Flip(right, 0.5f, () => Controller.Instance.rotCount = turned);
         Assert.Equal(feedback, Game.TextualFeedack.text);
         Assert.Equal(score, Game.Score.text);
         Assert.Equal(flips.ToString(), (right ? Game.GP_Front_Flips : Game.GP_Back_Flips).text);

@@ -82,9 +82,8 @@ namespace UnityEngine
         internal static IEnumerable<T> Live<T>() where T : Component
         {
             foreach (GameObject go in objects.ToArray())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components.ToArray())
-                        if (c is T t && go.activeInHierarchy) yield return t;
+                foreach (Component c in go.components.ToArray())
+                    if (c is T t && go.activeInHierarchy) yield return t;
         }
 
         internal static void Remove(GameObject go)
