@@ -30,7 +30,7 @@ public static class Scenes
         audio.Star = Sound("StarSound", keep);
         audio.BackgroundMusic = Sound("Music", keep);
         keep.AddComponent<InAppData>();
-        keep.AddComponent<SplashScreen>();
+        Make("SplashScreen").AddComponent<SplashScreen>();
     }
 
     static void BuildGame()

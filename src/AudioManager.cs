@@ -37,7 +37,12 @@ public class AudioManager : MonoBehaviour
 
     void Awake()
     {
-        // A second AudioManager waking in a later scene replaces this reference.
+        // A second AudioManager, from a reload of its scene, goes and leaves the first in place.
+        if (instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
         instance = this;
         DontDestroyOnLoad(transform.gameObject);
         if (PlayerPrefs.HasKey("Music") && PlayerPrefs.HasKey("Music"))

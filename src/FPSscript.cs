@@ -10,7 +10,7 @@ public class FPSscript : MonoBehaviour
 
 	void Update()
 	{
-		fpsUpdateTime = Mathf.Max(0, fpsUpdateTime - Time.deltaTime);
+		fpsUpdateTime = Mathf.Max(0, fpsUpdateTime - Time.unscaledDeltaTime);
 		if (fpsUpdateTime == 0)
 		{
 			fpsText.text = "FPS: " + frames;

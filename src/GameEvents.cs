@@ -17,6 +17,11 @@ public class GameEvents : MonoBehaviour
 
   private void Awake()
   {
+      if (instance != null)
+      {
+          Destroy(gameObject);
+          return;
+      }
       Application.targetFrameRate = 60;
       DontDestroyOnLoad(gameObject.transform.gameObject);
       instance = this;

@@ -465,7 +465,7 @@ public class GameplayManager : MonoBehaviour
     }
     void MenuFadeIn()
     {
-        GamoverScreen.SetActive(true);
+        MenuScreen.SetActive(true);
 
         foreach (GameObject go in MenuElements)
         {
@@ -582,6 +582,7 @@ public class GameplayManager : MonoBehaviour
         {
             GameEvents.Instance.CurrentScreen = 1;
 
+            StopCoroutine("SetUnityTime");
             Time.timeScale = 1;
 
 
@@ -675,6 +676,7 @@ public class GameplayManager : MonoBehaviour
 
     public void OnClickRetry()
     {
+        StopCoroutine("SetUnityTime");
         Time.timeScale = 1;
 
         GameEvents.Instance.CurrentScreen = 1;
@@ -698,6 +700,8 @@ public class GameplayManager : MonoBehaviour
 
     public void OnClickMenu()
     {
+        StopCoroutine("SetUnityTime");
+        StopCoroutine("StartCounter");
         Time.timeScale = 1;
 
         TheImage = PauseFader.transform.GetComponent<Image>();
@@ -757,7 +761,7 @@ public class GameplayManager : MonoBehaviour
 
         yield return new WaitForSeconds(1);
 
-        theText.color = TheColor;
+        TheColor = theText.color;
         TheColor.a = 0;
         theText.DOColor(TheColor, 0.5f);
 

@@ -108,6 +108,7 @@ public class ObjectivesManager : MonoBehaviour
 
 		public void ResumeVisuals()
 		{
+				StopCoroutine ("DisableGameobject");
 				//Hide Visual
 				ObjectiveTitle.gameObject.SetActive (false);
 				CurrentObjective.gameObject.SetActive (false);
@@ -347,7 +348,6 @@ public class ObjectivesManager : MonoBehaviour
 		{
 				yield return new WaitForSeconds (0.3f);
 				go.SetActive (false);
-				StopCoroutine ("DisableGameobject");
 		}
 
 		public void CrossTheMark()

@@ -176,7 +176,11 @@ public class ShopManager : MonoBehaviour
 
 		public void ShowShop()
 		{
+				SltdCharacter = InAppData.Instance.GetSelectedCharacter ();
+				CurrentCharacter = SltdCharacter;
 				UnlockButton.SetActive (false);
+				NextButton.SetActive (true);
+				PreviousButton.SetActive (true);
 
 				for (int i = 0; i < SCharacter.Length; i++) {
 						SCharacter [i].SetActive (i == SltdCharacter ? true : false);

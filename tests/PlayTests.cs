@@ -197,6 +197,19 @@ public class PlayTests : Host
     }
 
     [Fact]
+    public void MenuFromAPausedTimedRunLeavesNoCounterToEndTheNextRun()
+    {
+        Play(1);
+        Wait(1f);
+        Game.OnClickPause();
+        Wait(0.4f);
+        Game.OnClickMenu();
+        Game.OnClickMode(0);
+        Wait(60f);
+        Assert.Equal(1, GameEvents.Instance.CurrentScreen);
+    }
+
+    [Fact]
     public void RetryRestartsTheSameModeWithCountsResetAndMenuReturnsToTheMenu()
     {
         Play(0);

@@ -27,7 +27,7 @@ public class ProgressTests : Host
         data.CreditCash(5);
         SceneManager.LoadScene(0);
         Wait(0.1f);
-        Assert.NotSame(data, InAppData.Instance);
+        Assert.Same(data, InAppData.Instance);
         Assert.Equal((255, 3, true), (InAppData.Instance.TotalCash, InAppData.Instance.SelectedCharacter, InAppData.Instance.Character3));
     }
 

@@ -72,6 +72,29 @@ public class ShopTests : Host
     }
 
     [Fact]
+    public void ReopeningTheShopBrowsesOnFromTheSelectedCharacter()
+    {
+        Wait(2.1f);
+        InAppData.Instance.CreditCash(300);
+        Game.OnClickShop();
+        for (int i = 1; i <= 7; i++) Shop.OnClickNextCharacter();
+        Game.OnClickShopBack();
+        Wait(0.4f);
+        Game.OnClickShop();
+        Assert.Equal(0, Shown());
+        Assert.True(Shop.NextButton.activeSelf);
+        Shop.OnClickNextCharacter();
+        Assert.Equal(("UNLOCK FOR 100", 1), (Shop.UnlockFor.text, Shown()));
+        Shop.unlockCharacter();
+        Game.OnClickShopBack();
+        Wait(0.4f);
+        Game.OnClickShop();
+        Assert.Equal(1, Shown());
+        Shop.OnClickNextCharacter();
+        Assert.Equal(("UNLOCK FOR 200", 2), (Shop.UnlockFor.text, Shown()));
+    }
+
+    [Fact]
     public void WithTheLastCharacterSelectedTheShopOpensWithoutNext()
     {
         InAppData.Instance.BuyCharacter7();

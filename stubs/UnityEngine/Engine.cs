@@ -29,6 +29,7 @@ namespace UnityEngine
         /// <summary>Empties the world and sets the clock back, for a new start of the host.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects.ToArray()) Remove(go);
             objects.Clear(); routines.Clear(); invokes.Clear(); tweens.Clear(); toDestroy.Clear(); touching.Clear();
             Input.pressed.Clear();
             time = fixedTime = 0; frame = 0; frameDelta = 0; Time.timeScale = 1f;
@@ -45,7 +46,7 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) Frame();
         }
 
-        static int Rate => Application.targetFrameRate > 0 ? Application.targetFrameRate : 60;
+        internal static int Rate => Application.targetFrameRate > 0 ? Application.targetFrameRate : 60;
 
         public static void Frame()
         {
@@ -69,9 +70,9 @@ namespace UnityEngine
                 if (p.at <= time + 1e-6 && invokes.Remove(p)) Call(p.owner, p.name, null);
             foreach (Func<float, bool> t in tweens.ToArray()) if (t(frameDelta)) tweens.Remove(t);
             Input.pressed.Clear();
+            SceneManagement.SceneManager.LoadPending();
             foreach (Object o in toDestroy.ToArray()) Remove(o as GameObject ?? ((Component)o).gameObject);
             toDestroy.Clear();
-            SceneManagement.SceneManager.LoadPending();
         }
 
         static void Begin(MonoBehaviour m)

@@ -13,7 +13,12 @@ namespace UnityEngine
         string objectName;
         internal bool destroyed;
         public virtual string name { get => objectName; set => objectName = value; }
-        public static implicit operator bool(Object o) => o != null && !o.destroyed;
+        public static implicit operator bool(Object o) => o is not null && !o.destroyed;
+        /// <summary>As in Unity, a destroyed object equals null.</summary>
+        public static bool operator ==(Object a, Object b) => a is null ? !b : b is null ? !a : ReferenceEquals(a, b);
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public override bool Equals(object o) => base.Equals(o);
+        public override int GetHashCode() => base.GetHashCode();
         /// <summary>Removes the object at the end of the frame.</summary>
         public static void Destroy(Object o) { Engine.toDestroy.Add(o); }
         public static void DontDestroyOnLoad(Object o)

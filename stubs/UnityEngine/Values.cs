@@ -89,6 +89,7 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         /// <summary>The frame's time scaled by timeScale; inside FixedUpdate, the fixed step.</summary>
         public static float deltaTime => Engine.inFixedStep ? fixedDeltaTime : Engine.frameDelta;
+        public static float unscaledDeltaTime => 1f / Engine.Rate;
     }
 
     public enum KeyCode { P }
