@@ -30,7 +30,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray()) Remove(go);
-            objects.Clear(); routines.Clear(); invokes.Clear(); tweens.Clear(); toDestroy.Clear(); touching.Clear();
+            routines.Clear(); invokes.Clear(); tweens.Clear(); toDestroy.Clear(); touching.Clear();
             Input.pressed.Clear();
             time = fixedTime = 0; frame = 0; frameDelta = 0; Time.timeScale = 1f;
             SceneManagement.SceneManager.Reset();
