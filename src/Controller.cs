@@ -80,22 +80,22 @@ public class Controller : MonoBehaviour
         theRigidbody.velocity = new Vector2(0f, 0f);
         theRigidbody.angularVelocity = 0f;
 
-        CurrentPlayerState = 1;
+        CurrentPlayerState = (int)PlayerState.PrepJump;
 
         transform.eulerAngles = new Vector3(0f, 0f, 0f);
         transform.position = new Vector3(0f, 0f, 12f);
 
-        if (GameplayManager.Instance.CurrentGameMode == 1 && GameplayManager.Instance.Time_Counter.text == "60")
+        if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Timed && GameplayManager.Instance.Time_Counter.text == "60")
         {
             timesDied = 0;
             GameplayManager.Instance.Score.text = "0";
             GameplayManager.Instance.GP_Back_Flips.text = "0";
             GameplayManager.Instance.GP_Front_Flips.text = "0";
-        } else if (GameplayManager.Instance.CurrentGameMode == 0) {
+        } else if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Classic) {
             GameplayManager.Instance.Score.text = "0";
             GameplayManager.Instance.GP_Back_Flips.text = "0";
             GameplayManager.Instance.GP_Front_Flips.text = "0";
-        } else if (GameplayManager.Instance.CurrentGameMode == 2 && GameEvents.Instance.CurrentScreen != 3) {
+        } else if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade && GameEvents.Instance.CurrentScreen != (int)GameEvents.CurScreen.Gameover) {
             GameplayManager.Instance.Score.text = "0";
             GameplayManager.Instance.GP_Back_Flips.text = "0";
             GameplayManager.Instance.GP_Front_Flips.text = "0";
@@ -104,14 +104,14 @@ public class Controller : MonoBehaviour
 
     public void FlipR()
     {
-        CurrentPlayerState = 2;
+        CurrentPlayerState = (int)PlayerState.Flip;
         isInput = true;
         DoAnim("flipR");
     }
 
     public void FlipL()
     {
-        CurrentPlayerState = 2;
+        CurrentPlayerState = (int)PlayerState.Flip;
         isInput = true;
         DoAnim("flipL");
     }
@@ -156,7 +156,7 @@ public class Controller : MonoBehaviour
         if (theRigidbody.velocity.y < 0)
         {
             ///After phase
-            if (transform.position.y < -2 && CurrentPlayerState != 3)
+            if (transform.position.y < -2 && CurrentPlayerState != (int)PlayerState.Dead)
             {
                 if (TouchInput.Instance.isRightTouched || TouchInput.Instance.isLeftTouched)
                 {
@@ -164,7 +164,7 @@ public class Controller : MonoBehaviour
                     TouchInput.Instance.LeftTouchUp();
                     animController.SetBool("flip", false);
                 }
-                CurrentPlayerState = 1;
+                CurrentPlayerState = (int)PlayerState.PrepJump;
 
                 if (transform.eulerAngles.z >= 180)
                 {
@@ -180,23 +180,17 @@ public class Controller : MonoBehaviour
 
                     EnableRagdoll();
 
-                    if (GameplayManager.Instance.CurrentGameMode == 0)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Classic)
                     {
-                        //Time attack game mode
-
                         Invoke("Gameover", 2f);
                     }
-                    else if (GameplayManager.Instance.CurrentGameMode == 1 && int.Parse(GameplayManager.Instance.Time_Counter.text) > 0)
+                    else if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Timed && int.Parse(GameplayManager.Instance.Time_Counter.text) > 0)
                     {
-                        //Classic Mode
-
                         timesDied++;
                         Invoke("OnEnable", 2f);
                     }
-                    else if (GameplayManager.Instance.CurrentGameMode == 2)
+                    else if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
-                        //Challenge mode
-
                         //Handle crossing the bar feature. Auto-cross if crossed automatically due to failure.
                         if (ObjectivesManager.Instance.Objectives[0] < -1 || ObjectivesManager.Instance.Objectives[0] > 1)
                         {
@@ -236,24 +230,24 @@ public class Controller : MonoBehaviour
         }
 
         ///In air and waiting phase
-        if (TouchInput.Instance.isRightTouched && CurrentPlayerState != 3)
+        if (TouchInput.Instance.isRightTouched && CurrentPlayerState != (int)PlayerState.Dead)
         {
             theRigidbody.AddTorque(-5, ForceMode2D.Force);
         }
-        else if (TouchInput.Instance.isLeftTouched && CurrentPlayerState != 3)
+        else if (TouchInput.Instance.isLeftTouched && CurrentPlayerState != (int)PlayerState.Dead)
         {
             theRigidbody.AddTorque(5, ForceMode2D.Force);
         }
 
 
-        if (CurrentPlayerState != 3)
+        if (CurrentPlayerState != (int)PlayerState.Dead)
             transform.position = new Vector3(0, transform.position.y, transform.position.z);
 
     }
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.CompareTag("Trampoline") && CurrentPlayerState != 3)
+        if (other.CompareTag("Trampoline") && CurrentPlayerState != (int)PlayerState.Dead)
         {
 
             TrampolineOnStayCount = 0;
@@ -278,7 +272,7 @@ public class Controller : MonoBehaviour
                     GameplayManager.Instance.ScoreFeedback(45);
                     GameplayManager.Instance.FrontFlipsFeedback(5);
 
-                    if (GameplayManager.Instance.CurrentGameMode == 2)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
                         //Reize the objectives when the flipping direction matches the objective.
                         if (ObjectivesManager.Instance.Objectives[0] == 5)
@@ -298,7 +292,7 @@ public class Controller : MonoBehaviour
                     GameplayManager.Instance.ScoreFeedback(35);
                     GameplayManager.Instance.FrontFlipsFeedback(4);
 
-                    if (GameplayManager.Instance.CurrentGameMode == 2)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
                         if (ObjectivesManager.Instance.Objectives[0] == 4)
                         {
@@ -316,7 +310,7 @@ public class Controller : MonoBehaviour
                     GameplayManager.Instance.ScoreFeedback(25);
                     GameplayManager.Instance.FrontFlipsFeedback(3);
 
-                    if (GameplayManager.Instance.CurrentGameMode == 2)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
                         if (ObjectivesManager.Instance.Objectives[0] == 3)
                         {
@@ -334,7 +328,7 @@ public class Controller : MonoBehaviour
                     GameplayManager.Instance.ScoreFeedback(15);
                     GameplayManager.Instance.FrontFlipsFeedback(2);
 
-                    if (GameplayManager.Instance.CurrentGameMode == 2)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
                         if (ObjectivesManager.Instance.Objectives[0] == 2)
                         {
@@ -352,7 +346,7 @@ public class Controller : MonoBehaviour
                     GameplayManager.Instance.ScoreFeedback(5);
                     GameplayManager.Instance.FrontFlipsFeedback(1);
 
-                    if (GameplayManager.Instance.CurrentGameMode == 2)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
                         if (ObjectivesManager.Instance.Objectives[0] == 1)
                         {
@@ -374,7 +368,7 @@ public class Controller : MonoBehaviour
                     GameplayManager.Instance.ScoreFeedback(45);
                     GameplayManager.Instance.BackFlipsFeedback(5);
 
-                    if (GameplayManager.Instance.CurrentGameMode == 2)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
                         if (ObjectivesManager.Instance.Objectives[0] == -5)
                         {
@@ -392,7 +386,7 @@ public class Controller : MonoBehaviour
                     GameplayManager.Instance.ScoreFeedback(35);
                     GameplayManager.Instance.BackFlipsFeedback(4);
 
-                    if (GameplayManager.Instance.CurrentGameMode == 2)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
                         if (ObjectivesManager.Instance.Objectives[0] == -4)
                         {
@@ -409,7 +403,7 @@ public class Controller : MonoBehaviour
                     GameplayManager.Instance.ShowTextualFeedback("3 back flips");
                     GameplayManager.Instance.ScoreFeedback(25);
                     GameplayManager.Instance.BackFlipsFeedback(3);
-                    if (GameplayManager.Instance.CurrentGameMode == 2)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
                         if (ObjectivesManager.Instance.Objectives[0] == -3)
                         {
@@ -426,7 +420,7 @@ public class Controller : MonoBehaviour
                     GameplayManager.Instance.ShowTextualFeedback("2 back flips");
                     GameplayManager.Instance.ScoreFeedback(15);
                     GameplayManager.Instance.BackFlipsFeedback(2);
-                    if (GameplayManager.Instance.CurrentGameMode == 2)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
                         if (ObjectivesManager.Instance.Objectives[0] == -2)
                         {
@@ -443,7 +437,7 @@ public class Controller : MonoBehaviour
                     GameplayManager.Instance.ShowTextualFeedback("back flip");
                     GameplayManager.Instance.ScoreFeedback(5);
                     GameplayManager.Instance.BackFlipsFeedback(1);
-                    if (GameplayManager.Instance.CurrentGameMode == 2)
+                    if (GameplayManager.Instance.CurrentGameMode == (int)GameMode.Arcade)
                     {
                         if (ObjectivesManager.Instance.Objectives[0] == -1)
                         {
@@ -462,7 +456,7 @@ public class Controller : MonoBehaviour
         }
 
         ///Disabling the character collider while on game over state
-        if (CurrentPlayerState == 3)
+        if (CurrentPlayerState == (int)PlayerState.Dead)
         {
             CharacterCollider2D.enabled = false;
             TrampolineCollider2D.enabled = false;
@@ -472,10 +466,10 @@ public class Controller : MonoBehaviour
     void OnTriggerStay2D(Collider2D other)
     {
         TrampolineOnStayCount += 1;
-        if (other.CompareTag("Trampoline") && TrampolineOnStayCount > TrampolineThreshold && CurrentPlayerState != 0 && CurrentPlayerState != 3)
+        if (other.CompareTag("Trampoline") && TrampolineOnStayCount > TrampolineThreshold && CurrentPlayerState != (int)PlayerState.Idle && CurrentPlayerState != (int)PlayerState.Dead)
         {
             //Trampoline Effect
-            CurrentPlayerState = 0;
+            CurrentPlayerState = (int)PlayerState.Idle;
             theRigidbody.velocity = new Vector2(0f, 0f);
             upwardPush = Mathf.Clamp((-0.002f * (landingAngle * landingAngle)) + 15.5f, 8, 15.5f);
 

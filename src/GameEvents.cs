@@ -25,6 +25,6 @@ public class GameEvents : MonoBehaviour
       Application.targetFrameRate = 60;
       DontDestroyOnLoad(gameObject.transform.gameObject);
       instance = this;
-      CurrentScreen = 0;
+      CurrentScreen = (int)CurScreen.Menu;
   }
 }

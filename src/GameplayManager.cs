@@ -137,7 +137,7 @@ public class GameplayManager : MonoBehaviour
     public void OnClickShop()
     {
 
-        GameEvents.Instance.CurrentScreen = 5;
+        GameEvents.Instance.CurrentScreen = (int)GameEvents.CurScreen.Shop;
 
         ShopManager.Instance.ShowShop();
 
@@ -159,7 +159,7 @@ public class GameplayManager : MonoBehaviour
     public void OnClickShopBack()
     {
 
-        GameEvents.Instance.CurrentScreen = 0;
+        GameEvents.Instance.CurrentScreen = (int)GameEvents.CurScreen.Menu;
 
         TheImage = ShopFader.transform.GetComponent<Image>();
         TheColor = TheImage.color;
@@ -198,7 +198,7 @@ public class GameplayManager : MonoBehaviour
 
         GameplayScreen.SetActive(true);
 
-        GameEvents.Instance.CurrentScreen = 1;
+        GameEvents.Instance.CurrentScreen = (int)GameEvents.CurScreen.Gameplay;
 
         foreach (GameObject go in GameplayScreenElements)
         {
@@ -225,10 +225,10 @@ public class GameplayManager : MonoBehaviour
 
         switch (CurrentGameMode)
         {
-            case 0://Classic
+            case (int)GameMode.Classic:
 
                 break;
-            case 1://Timed
+            case (int)GameMode.Timed:
                 Time_Counter.text = "60";
                 Time_Counter.color = Color.white;
                 TheColor = Time_Counter.color;
@@ -240,7 +240,7 @@ public class GameplayManager : MonoBehaviour
                 StopCoroutine("StartCounter");
                 StartCoroutine("StartCounter");
                 break;
-            case 2://Arcade
+            case (int)GameMode.Arcade:
                 ObjectivesManager.Instance.Init();
                 break;
 
@@ -275,11 +275,11 @@ public class GameplayManager : MonoBehaviour
 
     public void GameplayToGameover()
     {
-        if (GameEvents.Instance.CurrentScreen == 1)
+        if (GameEvents.Instance.CurrentScreen == (int)GameEvents.CurScreen.Gameplay)
         {
         
 
-            GameEvents.Instance.CurrentScreen = 3;
+            GameEvents.Instance.CurrentScreen = (int)GameEvents.CurScreen.Gameover;
 
             foreach (GameObject go in GameplayScreenElements)
             {
@@ -303,7 +303,7 @@ public class GameplayManager : MonoBehaviour
 
             switch (CurrentGameMode)
             {
-                case 0://Classic
+                case (int)GameMode.Classic:
                     GP_Game_Mode.text = "Classic";
                     if (int.Parse(Score.text) > InAppData.Instance.GetClassicBestScore())
                     {
@@ -323,7 +323,7 @@ public class GameplayManager : MonoBehaviour
                     Cash_Rewarded.text = cashRewarded.ToString();
 
                     break;
-                case 1://Timed
+                case (int)GameMode.Timed:
                     GP_Game_Mode.text = "Timed";
                     StopCoroutine("StartCounter");
                     TheColor = Time_Counter.color;
@@ -348,7 +348,7 @@ public class GameplayManager : MonoBehaviour
                     Cash_Rewarded.text = cashRewarded.ToString();
 
                     break;
-                case 2://Arcade
+                case (int)GameMode.Arcade:
                     GP_Game_Mode.text = "Arcade";
                     if (int.Parse(Score.text) > InAppData.Instance.GetArcadeBestScore())
                     {
@@ -539,10 +539,10 @@ public class GameplayManager : MonoBehaviour
 
     public void OnClickPause()
     {
-        if (GameEvents.Instance.CurrentScreen == 1)
+        if (GameEvents.Instance.CurrentScreen == (int)GameEvents.CurScreen.Gameplay)
         {
 
-            GameEvents.Instance.CurrentScreen = 2;
+            GameEvents.Instance.CurrentScreen = (int)GameEvents.CurScreen.Pause;
 
             TheImage = PauseFader.transform.GetComponent<Image>();
             TheColor = TheImage.color;
@@ -561,12 +561,12 @@ public class GameplayManager : MonoBehaviour
 
             switch (CurrentGameMode)
             {
-                case 1://Timed
+                case (int)GameMode.Timed:
                     TheColor = Time_Counter.color;
                     TheColor.a = 0;
                     Time_Counter.DOColor(TheColor, 0.3f);
                     break;
-                case 2://Arcade
+                case (int)GameMode.Arcade:
                     ObjectivesManager.Instance.HideVisuals();
                     break;
             }
@@ -578,9 +578,9 @@ public class GameplayManager : MonoBehaviour
 
     public void OnClickResume()
     {
-        if (GameEvents.Instance.CurrentScreen == 2)
+        if (GameEvents.Instance.CurrentScreen == (int)GameEvents.CurScreen.Pause)
         {
-            GameEvents.Instance.CurrentScreen = 1;
+            GameEvents.Instance.CurrentScreen = (int)GameEvents.CurScreen.Gameplay;
 
             StopCoroutine("SetUnityTime");
             Time.timeScale = 1;
@@ -599,7 +599,7 @@ public class GameplayManager : MonoBehaviour
 
             switch (CurrentGameMode)
             {
-                case 1://Timed
+                case (int)GameMode.Timed:
                     Time_Counter.color = Color.white;
                     TheColor = Time_Counter.color;
                     TheColor.a = 0;
@@ -607,7 +607,7 @@ public class GameplayManager : MonoBehaviour
                     TheColor.a = 1f;
                     Time_Counter.DOColor(TheColor, 0.3f);
                     break;
-                case 2://Arcade
+                case (int)GameMode.Arcade:
                     ObjectivesManager.Instance.ResumeVisuals();
                     break;
             }
@@ -679,7 +679,7 @@ public class GameplayManager : MonoBehaviour
         StopCoroutine("SetUnityTime");
         Time.timeScale = 1;
 
-        GameEvents.Instance.CurrentScreen = 1;
+        GameEvents.Instance.CurrentScreen = (int)GameEvents.CurScreen.Gameplay;
         OnClickPlay();
 
         TheImage = PauseFader.transform.GetComponent<Image>();
@@ -722,7 +722,7 @@ public class GameplayManager : MonoBehaviour
         StartCoroutine("DisableComponent", PauseFader);
         StartCoroutine("DisableComponent", GamoverScreen);
 
-        GameEvents.Instance.CurrentScreen = 0;
+        GameEvents.Instance.CurrentScreen = (int)GameEvents.CurScreen.Menu;
 
         TheImage = MenuFader.transform.GetComponent<Image>();
         TheColor = TheImage.color;
