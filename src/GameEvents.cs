@@ -23,7 +23,7 @@ public class GameEvents : MonoBehaviour
           return;
       }
       Application.targetFrameRate = 60;
-      DontDestroyOnLoad(gameObject.transform.gameObject);
+      DontDestroyOnLoad(gameObject);
       instance = this;
       CurrentScreen = (int)CurScreen.Menu;
   }

@@ -182,7 +182,7 @@ public class GameplayManager : MonoBehaviour
 
         for (int i = 0; i < Controller.Instance.Characters.Length; i++)
         {
-            Controller.Instance.Characters[i].SetActive((i == InAppData.Instance.GetSelectedCharacter()) ? true : false);
+            Controller.Instance.Characters[i].SetActive(i == InAppData.Instance.GetSelectedCharacter());
         }
 
         Controller.Instance.animController = Controller.Instance.Characters[InAppData.Instance.SelectedCharacter].GetComponent<Animator>();

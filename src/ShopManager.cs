@@ -99,7 +99,7 @@ public class ShopManager : MonoBehaviour
 				}
 
 				for (int i = 0; i < SCharacter.Length; i++) {
-						SCharacter [i].SetActive (i == CurrentCharacter ? true : false);
+						SCharacter [i].SetActive (i == CurrentCharacter);
 				}
 		}
 
@@ -170,7 +170,7 @@ public class ShopManager : MonoBehaviour
 				}
 
 				for (int i = 0; i < SCharacter.Length; i++) {
-						SCharacter [i].SetActive (i == CurrentCharacter ? true : false);
+						SCharacter [i].SetActive (i == CurrentCharacter);
 				}
 		}
 
@@ -183,7 +183,7 @@ public class ShopManager : MonoBehaviour
 				PreviousButton.SetActive (true);
 
 				for (int i = 0; i < SCharacter.Length; i++) {
-						SCharacter [i].SetActive (i == SltdCharacter ? true : false);
+						SCharacter [i].SetActive (i == SltdCharacter);
 				}
 
 				if (SltdCharacter == 0) {

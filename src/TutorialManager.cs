@@ -26,7 +26,7 @@ public class TutorialManager : MonoBehaviour
 		// A missing key is stored as 0, so a fresh install shows the tutorial.
 		if (this.firstTime == 0)
 		{
-			this.Screen[0].transform.parent.transform.gameObject.SetActive(true);
+			this.Screen[0].transform.parent.gameObject.SetActive(true);
 			this.Screen[0].SetActive(true);
 		}
 	}
@@ -53,7 +53,7 @@ public class TutorialManager : MonoBehaviour
 	{
 		this.Screen[2].SetActive(false);
 		this.firstTime = 1;
-		this.Screen[0].transform.parent.transform.gameObject.SetActive(false);
+		this.Screen[0].transform.parent.gameObject.SetActive(false);
 		PlayerPrefs.SetInt("firstTime", this.firstTime);
 	}
 
