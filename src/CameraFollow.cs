@@ -24,24 +24,24 @@ public class CameraFollow : MonoBehaviour {
         {
             if (FollowTargetOBJ.transform.position.y > 3f)
             {
-                Vector3 a = transform.position;
+                Vector3 current = transform.position;
                 // With FollowSpeed 5 and a 0.02 s step, t is 0.1, so the camera covers a tenth of
                 // the remaining gap each step.
-                Vector3 b = Vector3.Lerp(a, FollowTargetOBJ.transform.position, FollowSpeed * Time.deltaTime);
-                transform.position = new Vector3(b.x, b.y, a.z);
+                Vector3 next = Vector3.Lerp(current, FollowTargetOBJ.transform.position, FollowSpeed * Time.deltaTime);
+                transform.position = new Vector3(next.x, next.y, current.z);
             }
             else
             {
-                Vector3 a = transform.position;
-                Vector3 b = Vector3.Lerp(a, new Vector3(0, 0, -1), FollowSpeed * Time.deltaTime);
-                transform.position = new Vector3(b.x, b.y, a.z);
+                Vector3 current = transform.position;
+                Vector3 next = Vector3.Lerp(current, new Vector3(0, 0, -1), FollowSpeed * Time.deltaTime);
+                transform.position = new Vector3(next.x, next.y, current.z);
             }
         }
         else
         {
-            Vector3 a = transform.position;
-            Vector3 b = Vector3.Lerp(a, new Vector3(0, 0, -1), FollowSpeed * Time.deltaTime);
-            transform.position = new Vector3(b.x, b.y, a.z);
+            Vector3 current = transform.position;
+            Vector3 next = Vector3.Lerp(current, new Vector3(0, 0, -1), FollowSpeed * Time.deltaTime);
+            transform.position = new Vector3(next.x, next.y, current.z);
         }
 	}
 }
